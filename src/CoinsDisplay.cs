@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class CoinsDisplay : MonoBehaviour 
+{
+	public UILabel	m_Label;
+		
+	void Start () 
+	{
+		m_Label.text = Singleton<ProgressionManager>.Instance.Coins.ToString();
+		
+		// Subscribes without ever unsubscribing, so the callback keeps pointing at this component
+		// after it is destroyed.
+		Singleton<ProgressionManager>.Instance.m_CallbackCoinsChange += OnCoinsChange;
+	}
+	
+	public void OnCoinsChange()
+	{
+		m_Label.text = Singleton<ProgressionManager>.Instance.Coins.ToString();
+		// Saves on every coin change.
+		Singleton<SaveGameManager>.Instance.SaveAllSaveGame();
+	}
+
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class HUDCharDisplay : MonoBehaviour 
+{
+	public GameObject		m_AlertIcon;
+	
+	void Awake () 
+	{
+		// Alert starts hidden until NeedInteraction reports a need.
+		m_AlertIcon.SetActive(false);
+	}
+	
+	public void NeedInteraction(bool _inNeed)
+	{
+		m_AlertIcon.SetActive(_inNeed);
+	}
+}

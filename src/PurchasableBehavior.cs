@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; it adds only a component type to the object.
+/// </summary>
+public class PurchasableBehavior : MonoBehaviour {
+}
