@@ -134,15 +134,14 @@ public class SaveGameManager : Singleton<SaveGameManager>
         Debug.LogWarning ("WARNING : SaveGameManager_ReadData : " + ao_ID + " doesn't exist! or first time save");
         return null;
       }
-      byte[] lo_ArrayBytes =  System.Convert.FromBase64String(ls_b64);
-      lo_ProviderStream = new MemoryStream (lo_ArrayBytes);
-
       // decrypt to a transformation memory stream
       try
       {
+        byte[] lo_ArrayBytes =  System.Convert.FromBase64String(ls_b64);
+        lo_ProviderStream = new MemoryStream (lo_ArrayBytes);
         lo_Retour = new MemoryStream ();
-        // A decrypt failure is reported as no data, which makes ReadData reset and overwrite this
-        // part.
+        // A decode or decrypt failure is reported as no data, which makes ReadData reset and
+        // overwrite this part.
         DataTransform.Decrypt (lo_ProviderStream, lo_Retour);
       } catch (System.Exception e)
       {
