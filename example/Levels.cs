@@ -270,15 +270,16 @@ public static class Levels
 		for (int i = 0; i < 6; i++) Resident(i, at[2 * i], at[2 * i + 1]);
 	}
 
-	// The trigger a resident meets, on layer Interactive, two levels under the piece.
+	// The trigger a resident meets, on layer Interactive, two levels under the piece; from the floor
+	// up, so a resident standing in the piece is inside it (the colour picker moves residents out).
 	static Collider Interactive(GameObject g)
 	{
 		GameObject i = Go("Interactive", Go("Colliders", g.transform).transform);
 		i.layer = LayerMask.NameToLayer("Interactive");
 		BoxCollider b = i.AddComponent<BoxCollider>();
 		b.isTrigger = true;
-		b.size = new Vector3(8, 6, 8);
-		b.center = new Vector3(0, 3, 0);
+		b.size = new Vector3(8, 14, 8);
+		b.center = new Vector3(0, -1, 0);
 		return b;
 	}
 
@@ -294,8 +295,8 @@ public static class Levels
 		bm.sharedMaterial = new Material { name = "Box" };
 		bm.sharedMaterial.SetColor("_MainColor", Color.white);
 		GameObject buy = Go("ToPurchase", g.transform);
-		buy.transform.localScale = new Vector3(8, 1, 6);
 		Add<PurchaseTileUtilities>(buy);
+		buy.transform.localScale = new Vector3(8, 1, 6); // its parts stay at unit scale under the stretched tile
 		Add<FurnitureBehavior>(g, f =>
 		{
 			f._ItemType = type;

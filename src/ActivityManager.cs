@@ -95,12 +95,6 @@ public class ActivityManager : Singleton<ActivityManager>
 		}
 	}
 
-	// an activity sound by its Fabric event name; NONE while FabricManagerID does not declare it
-	static SFX	Sound(string _name)
-	{
-		return System.Enum.IsDefined(typeof(SFX), _name) ? (SFX)System.Enum.Parse(typeof(SFX), _name) : SFX.NONE;
-	}
-
 	static ActionStep	Step(ACTION _action)
 	{
 		return new ActionStep { _Action = _action };
@@ -123,30 +117,30 @@ public class ActivityManager : Singleton<ActivityManager>
 
 	public List<Activity>	m_Activities = new List<Activity>
 	{
-		Act(TYPE.Bath,			10,	PIECE.Bath,			Anim(ANIM.Bath, 5, "bInUse", Sound("io_pl_bath"), OUTFIT.Swimming)),
+		Act(TYPE.Bath,			10,	PIECE.Bath,			Anim(ANIM.Bath, 5, "bInUse", SFX.io_pl_bath, OUTFIT.Swimming)),
 		Act(TYPE.Swim,			12,	PIECE.Pool,			Anim(ANIM.Pool, 6, "", SFX.NONE, OUTFIT.Swimming)),
-		Act(TYPE.BrushTeeth,	5,	PIECE.BathroomSink,	Anim(ANIM.Brush, 3, "bInUse", Sound("io_pl_sink"), OUTFIT.None, ITEMS.ToothBrush)),
+		Act(TYPE.BrushTeeth,	5,	PIECE.BathroomSink,	Anim(ANIM.Brush, 3, "bInUse", SFX.io_pl_sink, OUTFIT.None, ITEMS.ToothBrush)),
 		Act(TYPE.MakeUp,		6,	PIECE.BathroomSink,	Anim(ANIM.MakeUp, 4)),
 		Act(TYPE.Nap,			10,	PIECE.Bed,			Anim(ANIM.Nap, 6, "", SFX.NONE, OUTFIT.Sleeping)),
-		Act(TYPE.Bike,			10,	PIECE.Bike,			Anim(ANIM.Elliptic, 5, "bInUse", Sound("io_pl_bike"), OUTFIT.Training)),
+		Act(TYPE.Bike,			10,	PIECE.Bike,			Anim(ANIM.Elliptic, 5, "bInUse", SFX.io_pl_bike, OUTFIT.Training)),
 		Act(TYPE.ReadBook,		6,	PIECE.BookShelf,	Anim(ANIM.CouchRead, 4, "", SFX.NONE, OUTFIT.None, ITEMS.Book)),
-		Act(TYPE.WatchTV,		10,	PIECE.DeskTV,		Anim(ANIM.ChangeChannel, 2, "bInUse", Sound("io_pl_tv"), OUTFIT.None, ITEMS.Remote), Step(ACTION.Tap), Anim(ANIM.Couch, 4, "bInUse", Sound("io_pl_tv"))),
+		Act(TYPE.WatchTV,		10,	PIECE.DeskTV,		Anim(ANIM.ChangeChannel, 2, "bInUse", SFX.io_pl_tv, OUTFIT.None, ITEMS.Remote), Step(ACTION.Tap), Anim(ANIM.Couch, 4, "bInUse", SFX.io_pl_tv)),
 		Act(TYPE.Eat,			8,	PIECE.DiningTable,	Anim(ANIM.Table, 4)),
 		Act(TYPE.Elastic,		8,	PIECE.Elastic,		Anim(ANIM.Elastic, 4, "bInUse", SFX.NONE, OUTFIT.Training)),
-		Act(TYPE.Espresso,		5,	PIECE.Expresso,		Anim(ANIM.Espresso, 3, "bInUse", Sound("io_pl_espresso"), OUTFIT.None, ITEMS.Cup)),
-		Act(TYPE.Fridge,		5,	PIECE.Fridge,		Anim(ANIM.Fridge, 3, "bInUse", Sound("io_pl_fridge"))),
+		Act(TYPE.Espresso,		5,	PIECE.Expresso,		Anim(ANIM.Espresso, 3, "bInUse", SFX.io_pl_espresso, OUTFIT.None, ITEMS.Cup)),
+		Act(TYPE.Fridge,		5,	PIECE.Fridge,		Anim(ANIM.Fridge, 3, "bInUse", SFX.io_pl_fridge)),
 		Act(TYPE.ChangeClothes,	8,	PIECE.Outfit,		Anim(ANIM.ClothingChange, 3, "bInUse", SFX.NONE, OUTFIT.RandomSuit)),
 		Act(TYPE.Training,		12,	PIECE.Weight,		Anim(ANIM.Training, 3, "", SFX.NONE, OUTFIT.Training, ITEMS.Dumbell_Right, ITEMS.Dumbell_Left),
 															Anim(ANIM.Training_2, 3, "", SFX.NONE, OUTFIT.Training, ITEMS.Dumbell_Right, ITEMS.Dumbell_Left),
 															Anim(ANIM.Training_3, 3, "", SFX.NONE, OUTFIT.Training, ITEMS.Dumbell_Right)),
-		Act(TYPE.Cook,			8,	PIECE.Oven,			Anim(ANIM.GenericCrouch, 4, "bInUse", Sound("io_pl_oven"))),
+		Act(TYPE.Cook,			8,	PIECE.Oven,			Anim(ANIM.GenericCrouch, 4, "bInUse", SFX.io_pl_oven)),
 		Act(TYPE.Tan,			10,	PIECE.PatioChair_1,	Anim(ANIM.Tan_1, 4, "", SFX.NONE, OUTFIT.Swimming), Step(ACTION.Tap), Anim(ANIM.Tan_2, 4, "", SFX.NONE, OUTFIT.Swimming)),
 		Act(TYPE.Drink,			6,	PIECE.PatioChair_2,	Anim(ANIM.Table, 4, "", SFX.NONE, OUTFIT.None, ITEMS.Cup)),
-		Act(TYPE.Shower,		8,	PIECE.Shower,		Anim(ANIM.Shower, 4, "bInUse", Sound("io_pl_shower"), OUTFIT.Swimming)),
-		Act(TYPE.WashDishes,	6,	PIECE.SinkCounter,	Anim(ANIM.WashDishes, 4, "bInUse", Sound("io_pl_sink"), OUTFIT.None, ITEMS.Sponge)),
+		Act(TYPE.Shower,		8,	PIECE.Shower,		Anim(ANIM.Shower, 4, "bInUse", SFX.io_pl_shower, OUTFIT.Swimming)),
+		Act(TYPE.WashDishes,	6,	PIECE.SinkCounter,	Anim(ANIM.WashDishes, 4, "bInUse", SFX.io_pl_sink, OUTFIT.None, ITEMS.Sponge)),
 		Act(TYPE.Couch,			6,	PIECE.Sofa_1,		Anim(ANIM.Couch, 5)),
 		Act(TYPE.Read,			6,	PIECE.Sofa_2,		Anim(ANIM.CouchRead, 5, "", SFX.NONE, OUTFIT.None, ITEMS.Book)),
-		Act(TYPE.Dance,			10,	PIECE.Stereo,		Step(ACTION.Tap), Anim(ANIM.Dance01, 3, "bInUse", Sound("io_pl_stereo")), Anim(ANIM.Dance02, 3, "bInUse", Sound("io_pl_stereo"))),
+		Act(TYPE.Dance,			10,	PIECE.Stereo,		Step(ACTION.Tap), Anim(ANIM.Dance01, 3, "bInUse", SFX.io_pl_stereo), Anim(ANIM.Dance02, 3, "bInUse", SFX.io_pl_stereo)),
 		Act(TYPE.Watering,		5,	PIECE.Flower,		Anim(ANIM.Watering, 3, "", SFX.NONE, OUTFIT.None, ITEMS.WateringCan)),
 		Act(TYPE.Gardening,		6,	PIECE.Garden,		Anim(ANIM.GenericCrouch, 4)),
 		Act(TYPE.WashCar,		10,	PIECE.Car,			Anim(ANIM.WashCar_1, 3, "", SFX.NONE, OUTFIT.None, ITEMS.Sponge), Anim(ANIM.WashCar_2, 3, "", SFX.NONE, OUTFIT.None, ITEMS.Sponge)),

@@ -1225,7 +1225,7 @@ public class CharacterBehavior : MonoBehaviour
 		int mMaxCount	= GetCount(BODY_PART.Top, Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Man);
 		
 		// restart
-		if(mCurrentTop < 1)
+		if(mCurrentTop < 0)
 			mCurrentTop = mMaxCount - 1;
 		else if(mCurrentTop > (mMaxCount - 1))
 			mCurrentTop = 0;
@@ -1233,7 +1233,7 @@ public class CharacterBehavior : MonoBehaviour
 		Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Body = mCurrentTop;
 			
 		if(GetBodyPart(mCurrentTop, BODY_PART.Top, Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Man).m_Customization == false)
-			ChangeTop(1);
+			ChangeTop(_change);
 		else
 			UpdateCharacterVisual();
 	}
@@ -1244,7 +1244,7 @@ public class CharacterBehavior : MonoBehaviour
 		int mMaxCount		= GetCount(BODY_PART.Bottom, Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Man);
 		
 		// restart
-		if(mCurrentBottom < 1)
+		if(mCurrentBottom < 0)
 			mCurrentBottom = mMaxCount - 1;
 		else if(mCurrentBottom > (mMaxCount - 1))
 			mCurrentBottom = 0;
@@ -1252,7 +1252,7 @@ public class CharacterBehavior : MonoBehaviour
 		Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Legs = mCurrentBottom;
 		
 		if(GetBodyPart(mCurrentBottom, BODY_PART.Bottom, Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Man).m_Customization == false)
-			ChangeBottom(1);
+			ChangeBottom(_change);
 		else
 			UpdateCharacterVisual();
 	}
@@ -1271,7 +1271,7 @@ public class CharacterBehavior : MonoBehaviour
 		Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Shoes = mCurrentShoes;
 			
 		if(GetBodyPart(mCurrentShoes, BODY_PART.Shoes, Singleton<ProgressionManager>.Instance.SaveGameInfo.m_CharacterInfo[mCharacterIndex].m_Man).m_Customization == false)
-			ChangeShoes(1);
+			ChangeShoes(_change);
 		else
 			UpdateCharacterVisual();
 	}

@@ -484,7 +484,7 @@ public class ColorPickerWindow : AnimWindow
             m_ButtonUpgrade_Little.SetEnabled( false );
         }
 
-        if ( m_BaseFurniture.m_TypeUpgrade == UpgradeManager.TYPE.BONUS_TIME )
+        if ( m_BaseFurniture.m_TypeUpgrade != UpgradeManager.TYPE.BONUS_TIME )
         {
             m_BonusTime.SetActive( false );
             m_BonusTime_Little.SetActive( false );

@@ -68,7 +68,6 @@ public class HouseLevelManager : MonoBehaviour
 		m_Instance = this;
 		DontDestroyOnLoad(gameObject);
 		m_CurrentLevelHouse = LevelFor(Singleton<ProgressionManager>.Instance.FurnitureAdded);
-		Singleton<ProgressionManager>.Instance.m_CallbackFurnitureAddedChange += OnFurnitureAdded;
 	}
 
 	void OnDestroy()
@@ -88,7 +87,8 @@ public class HouseLevelManager : MonoBehaviour
 		return _level;
 	}
 
-	void OnFurnitureAdded()
+	// Follows the furniture added.
+	void Update()
 	{
 		int _level = LevelFor(Singleton<ProgressionManager>.Instance.FurnitureAdded);
 		if(_level == m_CurrentLevelHouse)

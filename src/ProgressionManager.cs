@@ -48,8 +48,6 @@ public class ProgressionManager : Singleton<ProgressionManager>
 	const int		CHARACTER_COUNT	= 6;
 
 	public CallbackChange	m_CallbackCoinsChange;
-	// Raised when FurnitureAdded changes; the house level follows it.
-	public CallbackChange	m_CallbackFurnitureAddedChange;
 
 	SaveInfo	m_SaveGameInfo;
 	int			m_Coins;
@@ -74,12 +72,7 @@ public class ProgressionManager : Singleton<ProgressionManager>
 	public int FurnitureAdded
 	{
 		get { return m_FurnitureAdded; }
-		set
-		{
-			m_FurnitureAdded = value;
-			if(m_CallbackFurnitureAddedChange != null)
-				m_CallbackFurnitureAddedChange();
-		}
+		set { m_FurnitureAdded = value; }
 	}
 
 	public int UpgradeSafe
