@@ -148,7 +148,8 @@ public class ActivityManager : Singleton<ActivityManager>
 
 	void Update()
 	{
-		if(Singleton<GameplayManager>.Instance.IsGamePaused == true || Singleton<GameplayManager>.Instance.IsGameStart == false)
+		// nothing between a phase's end and the next one's start (Timer reaches 1 at the end)
+		if(Singleton<GameplayManager>.Instance.IsGamePaused == true || Singleton<GameplayManager>.Instance.IsGameStart == false || TimeManager.Instance.Timer >= 1)
 			return;
 
 		// characters freed (box opened, phase changed) get their next activity

@@ -51,14 +51,23 @@ public class GameplayManager : Singleton<GameplayManager>
 		}
 	}
 
-	// The level is loaded: the loading screen gives way to the main menu.
+	bool	m_MenuOpened	= false;
+
+	// The level is loaded: the loading screen fades out, then gives way to the main menu.
 	void Start()
 	{
 		AnimWindow _loading = Singleton<WindowsManager>.Instance.GetWindow(WindowID.ID.LoadingWindow, 0) as AnimWindow;
 		if(_loading != null)
 			_loading.CloseWindow(false);
+	}
 
-		Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.MainMenuWindow, 0, null, "Windows", 0);
+	void Update()
+	{
+		if(!m_MenuOpened && Singleton<WindowsManager>.Instance.GetWindow(WindowID.ID.LoadingWindow, 0) == null)
+		{
+			m_MenuOpened = true;
+			Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.MainMenuWindow, 0, null, "Windows", 0);
+		}
 	}
 
 	// Between two phases of the day.

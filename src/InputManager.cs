@@ -99,7 +99,9 @@ public class InputManager : Singleton<InputManager>
 				Singleton<CameraManager>.Instance.Move(mLast.point - mHit.point);
 		}
 
-		oLastPos = _Pos;
+		// until the touch counts as moved, the camera's drag is measured from the press
+		if(bMoved == true)
+			oLastPos = _Pos;
 	}
 
 	void Release()

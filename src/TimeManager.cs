@@ -92,7 +92,8 @@ public class TimeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the other phases, this starts no ambience and sets no sky. Those come from Awake.
+    /// Unlike the other phases, this starts no ambience and sets no sky. Those come from Awake;
+    /// it only records the morning, so a resume after a quit restarts the morning ambience.
     /// </summary>
     public void StartMorning()
     {
@@ -100,6 +101,7 @@ public class TimeManager : MonoBehaviour
         m_CurrentPhase = 0;
         m_CurrentTime = 0.0f;
         m_TotalTime = m_Time_Morning;
+        m_DayTime = "Morning";
 
         if (m_CallbackPhaseChange != null)
         {

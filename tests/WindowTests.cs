@@ -127,7 +127,7 @@ public class WindowTests
 	[Fact]
 	public void WindowsRunIntroIdleOutroAndBackWaitsForIdle()
 	{
-		Game g = new Game().Do("wait 4.5");
+		Game g = new Game().Do("wait 5");
 		MainMenuWindow m = Game.Open<MainMenuWindow>();
 		Assert.Equal(1, State(m));
 		Assert.True(m.m_Anims.All(a => a.isPlaying));
