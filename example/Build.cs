@@ -57,7 +57,7 @@ public static class Build
 
 	// As Unity's serializer, no string, list, array or serializable class is left null; and as the
 	// scene's author, each object field still empty gets a child named after it carrying its type.
-	public static void Fill(object o, GameObject host, int depth)
+	static void Fill(object o, GameObject host, int depth)
 	{
 		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
@@ -144,7 +144,7 @@ public static class Build
 	}
 
 	// A button for each handler (Click_*, OnClick_*, onClick_*) that no button sends yet.
-	public static void Buttons(Component w)
+	static void Buttons(Component w)
 	{
 		List<string> wired = new List<string>();
 		foreach (MenuButton b in w.GetComponentsInChildren<MenuButton>(true))

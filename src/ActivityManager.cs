@@ -115,7 +115,7 @@ public class ActivityManager : Singleton<ActivityManager>
 		return new Activity { m_ActivityType = _type, m_Reward = _reward, m_Action = m_Steps.ToArray() };
 	}
 
-	public List<Activity>	m_Activities = new List<Activity>
+	List<Activity>	m_Activities = new List<Activity>
 	{
 		Act(TYPE.Bath,			10,	PIECE.Bath,			Anim(ANIM.Bath, 5, "bInUse", SFX.io_pl_bath, OUTFIT.Swimming)),
 		Act(TYPE.Swim,			12,	PIECE.Pool,			Anim(ANIM.Pool, 6, "", SFX.NONE, OUTFIT.Swimming)),

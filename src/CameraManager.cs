@@ -10,10 +10,10 @@ public class CameraManager : Singleton<CameraManager>
 {
 	public	bool		bFollowInput	= true;
 
-	public	Vector3		m_IntroOffset	= new Vector3(0.0f, 0.0f, -20.0f);
-	public	float		m_IntroTime		= 1.5f;
-	public	float		m_PanTime		= 0.5f;
-	public	float		m_FollowSpeed	= 5.0f;
+	Vector3		m_IntroOffset	= new Vector3(0.0f, 0.0f, -20.0f);
+	float		m_IntroTime		= 1.5f;
+	float		m_PanTime		= 0.5f;
+	float		m_FollowSpeed	= 5.0f;
 
 	Vector3		oStartView;
 	float		mIntroTimer;

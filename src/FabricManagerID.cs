@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class FabricManagerID
 {
 	// Names of the Fabric events; NONE means no sound.

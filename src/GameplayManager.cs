@@ -6,12 +6,10 @@ using UnityEngine;
 /// </summary>
 public class GameplayManager : Singleton<GameplayManager>
 {
-	public delegate void CallbackGame();
-
-	public CallbackGame	m_CallbackGameStarted;
-	public CallbackGame	m_CallbackGameCompleted;
-	public CallbackGame	m_CallbackDayCycle;
-	public CallbackGame	m_CallbackGameEndOfDay;
+	public System.Action	m_CallbackGameStarted;
+	public System.Action	m_CallbackGameCompleted;
+	public System.Action	m_CallbackDayCycle;
+	public System.Action	m_CallbackGameEndOfDay;
 
 	// The world camera (set in the level).
 	public Transform	m_GameplayCam;
@@ -98,7 +96,7 @@ public class GameplayManager : Singleton<GameplayManager>
 		Singleton<FabricManager>.Instance.PlayMusic(FabricManagerID.SoundEvent.mu_pl_game01, true);
 	}
 
-	// After the results: the music stopped at timeStopped plays again.
+	// After the results: the game music starts over (the time it stopped is not needed).
 	public void RestartMusic(float timeStopped)
 	{
 		PlayMusic();

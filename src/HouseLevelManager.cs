@@ -7,8 +7,6 @@ using System.Collections.Generic;
 /// </summary>
 public class HouseLevelManager : MonoBehaviour
 {
-	public delegate void CallbackLevel();
-
 	[System.Serializable]
 	public class HouseLevelData
 	{
@@ -22,7 +20,7 @@ public class HouseLevelManager : MonoBehaviour
 		}
 	}
 
-	public List<HouseLevelData> m_Levels = new List<HouseLevelData>()
+	List<HouseLevelData> m_Levels = new List<HouseLevelData>()
 	{
 		new HouseLevelData(0,	1.0f),
 		new HouseLevelData(3,	1.1f),
@@ -31,8 +29,8 @@ public class HouseLevelManager : MonoBehaviour
 		new HouseLevelData(15,	1.5f)
 	};
 
-	public CallbackLevel	m_CallbackLevelChange;
-	public CallbackLevel	m_CallbackLevelUP;
+	public System.Action	m_CallbackLevelChange;
+	public System.Action	m_CallbackLevelUP;
 
 	int	m_CurrentLevelHouse;
 

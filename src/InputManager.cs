@@ -16,7 +16,7 @@ public class InputManager : Singleton<InputManager>
 	public	bool		m_HotControl;
 
 	// a touch that has not moved this far (pixels) when released is a tap
-	public	float		m_TapDistance	= 20.0f;
+	float		m_TapDistance	= 20.0f;
 
 	bool		bTouch;
 	bool		bDrawing;

@@ -9,8 +9,6 @@ using DravatroSerialization;
 /// </summary>
 public class ProgressionManager : Singleton<ProgressionManager>
 {
-	public delegate void CallbackChange();
-
 	public class ColorInfo
 	{
 		public bool m_Owned;
@@ -47,7 +45,7 @@ public class ProgressionManager : Singleton<ProgressionManager>
 	// The main pair (0 a man, 1 a woman) and four friends: one slot per HUD face.
 	const int		CHARACTER_COUNT	= 6;
 
-	public CallbackChange	m_CallbackCoinsChange;
+	public System.Action	m_CallbackCoinsChange;
 
 	SaveInfo	m_SaveGameInfo;
 	int			m_Coins;

@@ -12,7 +12,7 @@ public class SplineTrailRenderer : MonoBehaviour
 {
 	public	CatmullRomSpline	spline;
 	public	float				maxLength		= 3000;
-	public	float				m_KnotDistance	= 3.0f;
+	float				m_KnotDistance	= 3.0f;
 
 	// true while the player's finger lays this trail for its resident (StartPath .. EndPath)
 	[HideInInspector]	public	bool	bInputCharacter;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A question with two answers. Each button closes the popup, then runs its callback once the
 /// popup has faded out (a null callback just closes).

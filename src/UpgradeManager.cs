@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class UpgradeManager
 {
 	// What a furniture upgrade gives (BaseFurniture.m_TypeUpgrade).

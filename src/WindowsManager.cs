@@ -19,7 +19,6 @@ public class WindowsManager : Singleton<WindowsManager>
 		public uint			m_Handle;
 		public WindowID.ID	m_ID;
 		public Window		m_Window;
-		public int			m_DisplayIndex;
 		public bool			m_Popup;
 	}
 
@@ -65,7 +64,6 @@ public class WindowsManager : Singleton<WindowsManager>
 		_open.m_Handle = m_NextHandle++;
 		_open.m_ID = _id;
 		_open.m_Window = _go.GetComponent<Window>();
-		_open.m_DisplayIndex = _displayIndex;
 		_open.m_Popup = _layerName == "Popups";
 		_open.m_Window.SetPlacement(_group, _displayIndex);
 		AnimWindow _animWindow = _open.m_Window as AnimWindow;
@@ -79,7 +77,7 @@ public class WindowsManager : Singleton<WindowsManager>
 
 	public Window GetWindow(uint _handle, int _displayIndex)
 	{
-		OpenWindow _open = m_Stack.Find(_w => _w.m_Handle == _handle && _w.m_DisplayIndex == _displayIndex);
+		OpenWindow _open = m_Stack.Find(_w => _w.m_Handle == _handle && _w.m_Window.GetDisplayIndex() == _displayIndex);
 		return _open != null ? _open.m_Window : null;
 	}
 
@@ -111,7 +109,7 @@ public class WindowsManager : Singleton<WindowsManager>
 
 	private OpenWindow Find(WindowID.ID _id, int _displayIndex)
 	{
-		return m_Stack.FindLast(_w => _w.m_ID == _id && _w.m_DisplayIndex == _displayIndex);
+		return m_Stack.FindLast(_w => _w.m_ID == _id && _w.m_Window.GetDisplayIndex() == _displayIndex);
 	}
 
 	// A popup goes on top; a window goes above the other windows but under the popups.

@@ -33,7 +33,7 @@ namespace Fabric
 			}
 		}
 
-		public bool PostEvent(string _eventName, EventAction _action, GameObject _parent)
+		public void PostEvent(string _eventName, EventAction _action, GameObject _parent)
 		{
 			Debug.Log("[Fabric] " + _action + " " + _eventName);
 			if(_action == EventAction.PlaySound)
@@ -47,7 +47,6 @@ namespace Fabric
 			{
 				m_Active.RemoveAll(_e => _e.Key == _eventName && (_parent == null || _e.Value == _parent));
 			}
-			return true;
 		}
 
 		// A null parent matches the event on any object.

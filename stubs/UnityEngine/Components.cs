@@ -79,7 +79,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { m_Params[name] = value; }
 		public bool GetBool(string name) { object v; return m_Params.TryGetValue(name, out v) && v is bool b && b; }
 		public void SetFloat(string name, float value) { m_Params[name] = value; }
-		public float GetFloat(string name) { object v; return m_Params.TryGetValue(name, out v) && v is float f ? f : 0f; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(StringToHash(defaultState)); }
 
 		// CRC-32 of the name, as an int
@@ -140,8 +139,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics
@@ -164,7 +161,7 @@ namespace UnityEngine
 					{
 						best = d;
 						found = true;
-						hitInfo = new RaycastHit { collider = col, point = ray.GetPoint(d), distance = d };
+						hitInfo = new RaycastHit { collider = col, point = ray.GetPoint(d) };
 					}
 				}
 			}
@@ -192,9 +189,6 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Windows", "Popups", "Interactive", "Ground" };
 		public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
 	}
@@ -325,7 +319,6 @@ namespace UnityEngine
 		}
 		public ProceduralPropertyDescription[] GetProceduralPropertyDescriptions() { return m_Inputs; }
 		public void SetProceduralColor(string inputName, Color value) { m_Procedural[inputName] = value; }
-		public Color GetProceduralColor(string inputName) { Color c; return m_Procedural.TryGetValue(inputName, out c) ? c : Color.clear; }
 		public void RebuildTextures() { }
 
 		internal override Material Copy()

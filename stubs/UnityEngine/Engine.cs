@@ -34,11 +34,6 @@ namespace UnityEngine
 			public void Dispose() { if (!m_Done) { m_Done = true; s_PrefabDepth--; } }
 		}
 
-		public static void Advance(float seconds, float step = 1f / 30f)
-		{
-			for (float t = 0; t < seconds - 1e-4f && !QuitRequested; t += step) Frame(step);
-		}
-
 		public static void Frame(float deltaTime)
 		{
 			if (s_PendingLevel != null) LoadNow();

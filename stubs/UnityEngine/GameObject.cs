@@ -11,7 +11,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_Active = true, m_IsAsset, m_KeepOnLoad;
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			m_Name = name;
@@ -80,10 +79,6 @@ namespace UnityEngine
 
 		// Unity 4 shortcut properties
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class Transform : Component

@@ -1,6 +1,5 @@
 // Stand-in for the Unity 4 engine (UnityEngine): Object (fake null), Component, Behaviour, MonoBehaviour, attributes.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -40,13 +39,10 @@ namespace UnityEngine
 		public override string name { get { return m_GO.name; } set { m_GO.name = value; } }
 
 		public T GetComponent<T>() where T : Component { return m_GO.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GO.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return m_GO.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { m_GO.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GO.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GO.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GO.SendMessage(methodName, value, options); }
 
 		// Unity 4 shortcut properties
 		public Animation animation { get { return GetComponent<Animation>(); } }
@@ -74,7 +70,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_Awoken, m_OnEnabled, m_Started;
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
 	}
 

@@ -29,7 +29,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static Vector3 s_Mouse, s_NextMouse;
-		static bool s_Pressed, s_Down, s_Up, s_NextPressed, s_NextDown, s_NextUp;
+		static bool s_Down, s_Up, s_NextPressed, s_NextDown, s_NextUp;
 		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_NextKeys = new HashSet<KeyCode>();
 
 		// host: the mouse / finger as the next frame sees it
@@ -46,7 +46,6 @@ namespace UnityEngine
 		internal static void Tick()
 		{
 			s_Mouse = s_NextMouse;
-			s_Pressed = s_NextPressed;
 			s_Down = s_NextDown;
 			s_Up = s_NextUp;
 			s_NextDown = s_NextUp = false;
@@ -56,13 +55,12 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_Mouse = s_NextMouse = Vector3.zero;
-			s_Pressed = s_Down = s_Up = s_NextPressed = s_NextDown = s_NextUp = false;
+			s_Down = s_Up = s_NextPressed = s_NextDown = s_NextUp = false;
 			s_Keys.Clear();
 			s_NextKeys.Clear();
 		}
 
 		public static Vector3 mousePosition { get { return s_Mouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && s_Pressed; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
