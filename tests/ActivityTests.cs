@@ -100,11 +100,13 @@ public class ActivityTests
 		FurnitureBehavior s = F("Sofa_1");
 		Assert.Equal(s, C(0).m_FurnitureToOpen);
 		Assert.Equal("icoBigCouch", Bubble(0).m_IcoSprite.spriteName);
+		Assert.True(C(1).m_FurnitureToOpen == null && C(1).CurrentActivity == null);
 		g.Do("drag Char0 Sofa_1\nwait 2");
 		Assert.True(s.IsActive && !s.IsInBox && s.m_Furnitures[0].activeSelf && !s.m_BoxAnimator.gameObject.activeSelf);
 		ProgressionManager.FurnitureInfo f = PM.SaveGameInfo.m_FurnitureInfo[(int)ItemsManager.TYPE.Sofa_1];
 		Assert.True(f.m_Unlock && !f.m_inBox);
 		Assert.Equal(T.Couch, C(0).CurrentActivity.m_ActivityType);
+		Assert.Null(C(1).CurrentActivity);
 	}
 
 	[Fact]
@@ -186,13 +188,4 @@ public class ActivityTests
 		Assert.True(Bubble(0).Depth == -10 && Bubble(1).Depth == -20);
 	}
 
-	[Fact]
-	public void OnlyAnUnusedUnlockedPieceIsChosen()
-	{
-		Game g = Play(0, "Sofa_1");
-		Assert.True(C(1).m_FurnitureToOpen == null && C(1).CurrentActivity == null);
-		g.Do("drag Char0 Sofa_1\nwait 2");
-		Assert.NotNull(C(0).CurrentActivity);
-		Assert.Null(C(1).CurrentActivity);
-	}
 }

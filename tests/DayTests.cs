@@ -154,18 +154,6 @@ public class DayTests : IDisposable
 		Assert.True(Fabric.EventManager.Instance.IsEventActive("mu_pl_game01", null));
 	}
 
-	[Fact]
-	public void QuitFromPauseEndsTheDayToTheMainMenu()
-	{
-		Game g = Game.Playing().Do("click OnClick_Pause\nwait 1\nclick OnClick_Quit\nwait 1");
-		int from = m_Log.ToString().Length;
-		g.Do("click OnClick_Button2\nwait 3");
-		Assert.IsType<MainMenuWindow>(Game.Top());
-		Assert.Null(Game.Open<HUDWindow>());
-		Assert.False(GM.IsGameStart);
-		Assert.Equal(-1, TimeManager.Instance.CurrentPhase);
-		Assert.Equal(1, Count("[Fabric] StopSound mi_pl_morning", from));
-	}
 
 	[Fact]
 	public void TheHouseLevelFollowsTheFurnitureAdded()

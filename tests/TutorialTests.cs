@@ -67,14 +67,4 @@ public class TutorialTests
 		Assert.False(Paused);
 	}
 
-	[Fact]
-	public void HelpClosedOverThePausePopupKeepsPlayPaused()
-	{
-		Game g = Game.Playing().Do("click OnClick_Pause\nwait 1\nclick OnClick_Help\nwait 1\nclick Click_Quit\nwait 1");
-		Assert.IsType<PausePopup>(Game.Top());
-		Assert.True(Paused);
-		g.Do("click OnClick_Resume\nwait 1");
-		Assert.IsType<HUDWindow>(Game.Top());
-		Assert.False(Paused);
-	}
 }

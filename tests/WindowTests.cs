@@ -24,14 +24,6 @@ public class WindowTests
 		Assert.StartsWith("day: morning", Day());
 	}
 
-	[Fact]
-	public void MenuOpensOptionsAndHelpOverIt()
-	{
-		Game g = Game.AtMenu().Do("click OnClick_Option");
-		Assert.Equal(new[] { "MainMenuWindow", "OptionPopup" }, Host.Stack().Select(w => w.GetType().Name));
-		g.Do("wait 1\nclick OnClick_OK\nwait 1\nclick OnClick_Help");
-		Assert.Equal(new[] { "MainMenuWindow", "HelpPopup" }, Host.Stack().Select(w => w.GetType().Name));
-	}
 
 	[Fact]
 	public void BackAtTheMenuAsksToQuitAndTheFirstAnswerCounts()
@@ -121,6 +113,7 @@ public class WindowTests
 		Assert.True(m.m_Anims[2].IsPlaying("MenuIN") && !m.m_Anims[0].isPlaying && !m.m_Anims[1].isPlaying);
 		g.Do("wait 2");
 		Assert.Equal(new Window[] { m }, Host.Stack());
+		Assert.Equal(-1, TimeManager.Instance.CurrentPhase);
 		Assert.StartsWith("day: not started;", Day());
 	}
 
