@@ -159,7 +159,7 @@ public static class Levels
 		Clip(a, "NeedBubbleOUT", 0.3f);
 		b.AddComponent<UIPanel>();
 		b.AddComponent<UIButton>();
-		Wire(b, b, "Tap");
+		Wire(b, b, "Tap").m_Widgets[0].m_ColorAffected = false; // the bubble sets its background's alpha itself
 		Add<NeedBubble>(b, n =>
 		{
 			n.m_BgSprite = b.GetComponent<UISprite>();

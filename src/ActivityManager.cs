@@ -146,6 +146,10 @@ public class ActivityManager : Singleton<ActivityManager>
 		Act(TYPE.WashCar,		10,	PIECE.Car,			Anim(ANIM.WashCar_1, 3, "", SFX.NONE, OUTFIT.None, ITEMS.Sponge), Anim(ANIM.WashCar_2, 3, "", SFX.NONE, OUTFIT.None, ITEMS.Sponge)),
 	};
 
+	// what an upgraded piece gives (BaseFurniture.m_TypeUpgrade): more coins, or shorter animation steps
+	public int		m_UpgradeCoinsFactor	= 2;
+	public float	m_UpgradeTimeFactor		= 0.5f;
+
 	void Update()
 	{
 		// nothing between a phase's end and the next one's start (Timer reaches 1 at the end)
@@ -237,7 +241,7 @@ public class ActivityManager : Singleton<ActivityManager>
 			return 0;
 		}
 
-		int	mCoins = _activity.m_Reward;
+		int	mCoins = _activity.m_Reward * (_activity.m_Furniture.IsUpgrade && _activity.m_Furniture.m_TypeUpgrade == UpgradeManager.TYPE.BONUS_COINS ? m_UpgradeCoinsFactor : 1);
 
 		Singleton<ProgressionManager>.Instance.Coins			+= mCoins;
 		Singleton<GameplayManager>.Instance.m_CoinsCollected	+= mCoins;
@@ -284,7 +288,7 @@ public class ActivityManager : Singleton<ActivityManager>
 			m_Character.ShowNeed(true, PIECE.Reward);
 			break;
 		case ACTION.Anim:
-			_activity.m_Timer = m_Step._Time;
+			_activity.m_Timer = m_Step._Time * (m_Furniture.IsUpgrade && m_Furniture.m_TypeUpgrade == UpgradeManager.TYPE.BONUS_TIME ? m_UpgradeTimeFactor : 1f);
 
 			m_Character.PlayAnim(m_Step._Anim);
 

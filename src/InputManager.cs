@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// World touches (mouse button 0) while DetectionEnable and no UI button is held (m_HotControl):
-/// a touch on a resident in play draws its path (Pathfinder); a tap opens the colour picker on a
-/// piece of furniture, the upgrade popup on the safe, the customization popup on a resident
-/// outside play; any other drag moves the camera while it follows input.
+/// World touches (mouse button 0) while DetectionEnable, no UI button is held (m_HotControl) and the
+/// game is not paused (a popup covers it): a touch on a resident in play draws its path
+/// (Pathfinder); a tap opens the colour picker on a piece of furniture, the upgrade popup on the
+/// safe, the customization popup on a resident outside play; any other drag moves the camera while
+/// it follows input.
 /// </summary>
 public class InputManager : Singleton<InputManager>
 {
@@ -27,7 +28,7 @@ public class InputManager : Singleton<InputManager>
 
 	void Update()
 	{
-		if(DetectionEnable == false || m_HotControl == true)
+		if(DetectionEnable == false || m_HotControl == true || Singleton<GameplayManager>.Instance.IsGamePaused == true)
 		{
 			ForceRelease();
 			return;

@@ -50,9 +50,9 @@ public class ResultPopup : AnimWindow
 		m_Coins.text = "0";
 		
 		m_CurrentCoins = 0;
-		// Starting total is kisses plus collected coins; OnFadeInComplete may replace it when a
-		// bonus applies.
-		m_TotalCoins = (Singleton<GameplayManager>.Instance.m_KissesMaded + Singleton<GameplayManager>.Instance.m_CoinsCollected);	
+		// Starting total is the coins collected (a kiss's coin among them); OnFadeInComplete may
+		// replace it when a bonus applies.
+		m_TotalCoins = Singleton<GameplayManager>.Instance.m_CoinsCollected;	
 		
 		Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.ui_pl_poppup_in);
 		Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.ui_rs_pl_day);
@@ -119,8 +119,8 @@ public class ResultPopup : AnimWindow
 			// Only the extra part is credited here; the int cast drops the fraction.
 			Singleton<ProgressionManager>.Instance.Coins += _tmpCoin;
 			m_CoinsBonusLabel.text = "+" + _tmpCoin.ToString();
-			// Replaces the total with collected times multiplier, which leaves kisses out of the
-			// counted total.
+			// Replaces the total with collected times multiplier (kisses are among the coins
+			// collected).
 			m_TotalCoins = (int)(Singleton<GameplayManager>.Instance.m_CoinsCollected * _levelCoins);
 		}
 		// Called last because the base enters idle, which starts the count from the updated total.

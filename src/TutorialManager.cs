@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using DravatroSerialization;
 
 /// <summary>
 /// Shows each tutorial once ever (the ids seen are saved), one at a time: a request made while one
@@ -120,19 +121,22 @@ public class TutorialManager : Singleton<TutorialManager>
 	private void LoadData(BinaryReader _reader)
 	{
 		m_Seen.Clear();
-		int _count = _reader.ReadInt32();
+		int _count = 0;
+		DravatroSerializer<int>.Read(_reader, ref _count);
 		for(int i = 0; i < _count; i++)
 		{
-			m_Seen.Add((TUTORIAL_ID)_reader.ReadInt32());
+			int _id = 0;
+			DravatroSerializer<int>.Read(_reader, ref _id);
+			m_Seen.Add((TUTORIAL_ID)_id);
 		}
 	}
 
 	private void SaveData(BinaryWriter _writer)
 	{
-		_writer.Write(m_Seen.Count);
+		DravatroSerializer<int>.Write(_writer, m_Seen.Count);
 		foreach(TUTORIAL_ID _id in m_Seen)
 		{
-			_writer.Write((int)_id);
+			DravatroSerializer<int>.Write(_writer, (int)_id);
 		}
 	}
 

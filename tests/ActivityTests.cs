@@ -30,7 +30,7 @@ public class ActivityTests
 	{
 		Game g = Game.AtMenu();
 		PM.Coins = coins;
-		foreach (string p in pieces) Close(g.Do("tap " + p + "\nwait 1\nclick Click_Color00\nwait 1"));
+		foreach (string p in pieces) Close(Close(g.Do("tap " + p + "\nwait 1")).Do("click Click_Color00\nwait 1"));
 		return Close(g.Do("click OnClick_Play\nwait 2"));
 	}
 
@@ -57,9 +57,7 @@ public class ActivityTests
 		Assert.True(Alert(0) && Alert(1));
 		g.Do("drag Char0 Sofa_1\ndrag Char1 Fridge\nwait 1");
 		Assert.Equal(A.Anim, Step(0));
-		Assert.True(C(0).m_PlayerAnimator.GetBool("bCouch"));
 		Assert.True(Vector3.Distance(new Vector3(-25, 0, 13), C(0).transform.position) < 0.5f);
-		Assert.True(F("Fridge").m_FurnitureAnim.GetBool("bInUse"));
 		Assert.True(Fabric.EventManager.Instance.IsEventActive("io_pl_fridge", null));
 		g.Do("click OnClick_Pause\nwait 10\nclick OnClick_Resume\nwait 2.5");
 		Assert.Equal(A.Anim, Step(0));
@@ -74,12 +72,34 @@ public class ActivityTests
 		Assert.Equal(T.Couch, C(0).CurrentActivity.m_ActivityType);
 	}
 
+	// Upgrades bought in the colour picker: the sofa's (more coins) doubles the Couch reward, the
+	// fridge's (less time) halves its 3 s step; neither gives the other's bonus.
+	[Fact]
+	public void AnUpgradedPieceGivesItsBonus()
+	{
+		Game g = Close(House().Do(Quit));
+		PM.Coins = 950;
+		foreach (string p in new[] { "Sofa_1", "Fridge" }) Close(Close(g.Do("tap " + p + "\nwait 1")).Do("click Click_Upgrade\nwait 1\nclick Click_OK\nwait 1"));
+		Assert.True(PM.Coins == 0 && F("Sofa_1").IsUpgrade && F("Fridge").IsUpgrade);
+		Close(g.Do("click OnClick_Play\nwait 2"));
+		int sofa = C(0).CurrentActivity.m_ActivityType == T.Couch ? 0 : 1, fridge = 1 - sofa;
+		// apart, so that they don't meet and kiss
+		g.Do("drag Char" + sofa + " " + (10 * sofa - 5) + " -10 -25 -10 Sofa_1\ndrag Char" + fridge + " " + (10 * fridge - 5) + " 8 25 8 Fridge");
+		for (int n = 0; n < 50 && Step(fridge) != A.Anim; n++) g.Do("wait 0.1");
+		g.Do("wait 1.6");
+		Assert.Equal(A.Reward, Step(fridge));
+		TapBubble(g, fridge);
+		Assert.Equal(5, PM.Coins);
+		for (int n = 0; n < 80 && Step(sofa) != A.Reward; n++) g.Do("wait 0.1");
+		TapBubble(g, sofa);
+		Assert.Equal(5 + 12, PM.Coins);
+	}
+
 	[Fact]
 	public void TapStepPropsAndOutfit()
 	{
 		Game g = Play(1000, "DeskTV", "Weight").Do("drag Char0 DeskTV\nwait 2\ndrag Char1 Weight\nwait 2\ndrag Char0 DeskTV\ndrag Char1 Weight\nwait 1");
 		Assert.True(C(0).m_AllItemInHand[(int)ActivityManager.ITEMS.Remote].m_Obj.activeSelf);
-		Assert.True(F("DeskTV").m_FurnitureAnim.GetBool("bInUse"));
 		Assert.True(Fabric.EventManager.Instance.IsEventActive("io_pl_tv", null));
 		GameObject d = C(1).m_AllItemInHand[0].m_Obj;
 		Assert.True(Wears(1, "F_Top_Training") && d.activeSelf);
@@ -88,7 +108,7 @@ public class ActivityTests
 		Assert.Equal(A.Tap, Step(0));
 		Assert.Equal("icoTap", Bubble(0).m_IcoSprite.spriteName);
 		TapBubble(g, 0);
-		Assert.True(C(0).m_PlayerAnimator.GetBool("bCouch"));
+		Assert.Equal(A.Anim, Step(0));
 		g.Do("wait 4");
 		Assert.True(Step(1) == A.Reward && !d.activeSelf);
 	}

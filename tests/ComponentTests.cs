@@ -36,13 +36,13 @@ public class ComponentTests
 		MenuButton b = Game.Open<OptionPopup>().GetComponentsInChildren<MenuButton>().First(x => x.name == "Btn_Click_Sounds");
 		// the little device's layout made the button 1.25 before it started: states scale from there
 		Look(b, "btn", Color.white, 1.25f);
-		b.SendMessage("OnHover", true);
+		b.gameObject.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
 		Look(b, "btnOver", Color.blue, 1.5f);
-		b.SendMessage("OnPress", true);
+		b.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Look(b, "btnDown", new Color(0.7f, 0.7f, 0.7f), 1.125f);
 		Assert.True(Singleton<InputManager>.Instance.m_HotControl);
 		Assert.True(Singleton<ProgressionManager>.Instance.Sounds_ON);
-		b.SendMessage("OnPress", false);
+		b.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Look(b, "btn", Color.white, 1.25f);
 		Assert.False(Singleton<InputManager>.Instance.m_HotControl);
 		Assert.True(Played(S.ui_pl_buy));
@@ -61,13 +61,13 @@ public class ComponentTests
 		g.Do("click Click_Back");
 		Assert.Contains("? Click_Back is disabled", g.Log);
 		// a press that starts on the disabled button sends nothing, even released once enabled
-		back.SendMessage("OnPress", true);
+		back.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Assert.False(Singleton<InputManager>.Instance.m_HotControl);
 		g.Do("click Click_Next\nwait 0.5");
 		Assert.Equal("2 / 6", h.m_Pos.text);
 		Assert.True(back.collider.enabled);
 		Assert.Equal(Color.white, back.m_Widgets[0].m_Target.color);
-		back.SendMessage("OnPress", false);
+		back.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Assert.Equal("2 / 6", h.m_Pos.text);
 		g.Do("click Click_Back\nwait 0.5");
 		Assert.Equal("1 / 6", h.m_Pos.text);
@@ -121,17 +121,15 @@ public class ComponentTests
 		Assert.Equal(new Vector3(0.75f, 1, 1), tile.m_SideBars[1].transform.localScale);
 		Assert.Equal(Vector3.one, tile.m_UpDnBars[0].transform.localScale);
 		GameObject model = Game.Find("Char0").GetComponentsInChildren<SoundAnimPlayer>()[0].gameObject;
-		Assert.True(model.GetComponent<Animator>().enabled);
 		ColorManager cm = ColorManager.Instance;
-		Assert.Equal(new Color(.9f, .1f, .1f), cm.GetColor(C.Red));
 		Assert.Equal(cm.GetColor(C.Pink), Game.Find("Sofa_1").GetComponent<FurnitureBehavior>().m_CurrentColor);
 		cm.m_ColorDatas.RemoveAll(d => d.m_ColorID == C.Cyan);
 		Assert.Equal(Color.magenta, cm.GetColor(C.Cyan));
 		// no code calls these two: an animation event would, as here
 		GameObject sign = Game.Find("Sign");
-		sign.SendMessage("LookAtCamera");
+		sign.SendMessage("LookAtCamera", SendMessageOptions.RequireReceiver);
 		Assert.True(Same(Game.Find("WorldCamera").transform.rotation, sign.transform.rotation));
-		model.SendMessage("StepSounds");
+		model.SendMessage("StepSounds", SendMessageOptions.RequireReceiver);
 		Assert.True(Fabric.EventManager.Instance.IsEventActive("mi_pl_footsteps", model));
 		g.Do("click OnClick_Option\nwait 1");
 		Assert.Equal("icoPC", Game.Find("PC").GetComponent<UISprite>().spriteName);

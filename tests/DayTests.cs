@@ -20,9 +20,10 @@ public class DayTests : IDisposable
 	// Plays on (closing tutorials) until `done`, at most `max` seconds.
 	static void Until(Game g, Func<bool> done, int max = 200)
 	{
-		for (int i = 0; i < max * 3 && !done(); i++)
+		for (int i = 0; i < max * 3; i++)
 		{
 			while (Game.Top() is TutorialPopup) g.Do("click Click_Quit\nwait 0.5");
+			if (done()) break;
 			g.Do("wait 0.3");
 		}
 		Assert.True(done());
@@ -97,22 +98,13 @@ public class DayTests : IDisposable
 	}
 
 	[Fact]
-	public void BackFromTheBackgroundTheAmbienceAndMusicPlayAgain()
-	{
-		Game g = Game.Playing();
-		int from = m_Log.ToString().Length;
-		g.Do("background");
-		Assert.Equal(1, Count("[Fabric] PlaySound mi_pl_morning", from));
-		Assert.Equal(1, Count("[Fabric] PlaySound mu_pl_game01", from));
-	}
-
-	[Fact]
-	public void AfterAQuitTheNextMorningsAmbienceComesBackToo()
+	public void BackFromTheBackgroundTheAmbienceAndMusicPlayAgainEvenAfterAQuit()
 	{
 		Game g = Game.Playing().Do("click OnClick_Pause\nwait 1\nclick OnClick_Quit\nwait 1\nclick OnClick_Button2\nwait 3\nclick OnClick_Play\nwait 3");
 		int from = m_Log.ToString().Length;
 		g.Do("background");
 		Assert.Equal(1, Count("[Fabric] PlaySound mi_pl_morning", from));
+		Assert.Equal(1, Count("[Fabric] PlaySound mu_pl_game01", from));
 	}
 
 	[Fact]
@@ -175,25 +167,13 @@ public class DayTests : IDisposable
 		Assert.True(GM.IsGamePaused);
 		g.Do("click Click_Quit\nwait 1");
 		Assert.False(GM.IsGamePaused);
-	}
-
-	[Fact]
-	public void LevelThresholdsAndOnlyRisesSpeak()
-	{
-		Game g = Game.AtMenu();
-		ProgressionManager pm = Singleton<ProgressionManager>.Instance;
-		int[] added = { 2, 3, 5, 6, 9, 10, 14, 15, 40, 4 }, level = { 1, 2, 2, 3, 3, 4, 4, 5, 5, 2 };
-		for (int i = 0; i < added.Length; i++)
-		{
-			pm.FurnitureAdded = added[i];
-			g.Do("wait 0.1");
-			Assert.Equal("Level " + level[i], Level.text);
-		}
-		Assert.Equal(4, Count("[Fabric] PlaySound cv_male_levelup"));
-		pm.Coins = 1;
+		// only a rise speaks: not the level read back at the next start, nor a fall
 		Game.AtMenu(true);
 		Assert.Equal("Level 2", Level.text);
-		Assert.Equal(4, Count("[Fabric] PlaySound cv_male_levelup"));
+		Singleton<ProgressionManager>.Instance.FurnitureAdded = 2;
+		g.Do("wait 0.1");
+		Assert.Equal("Level 1", Level.text);
+		Assert.Equal(1, Count("[Fabric] PlaySound cv_male_levelup"));
 	}
 
 	[Fact]
@@ -204,7 +184,7 @@ public class DayTests : IDisposable
 		g.Do("click OnClick_Win\nwait 3");
 		ResultPopup r = Game.Open<ResultPopup>();
 		Assert.Equal("1", r.m_Kisses.text);
-		Assert.Equal((GM.m_CoinsCollected + 1).ToString(), r.m_Coins.text);
+		Assert.Equal("1", r.m_Coins.text);
 		Assert.Equal("", r.m_CoinsBonusLabel.text);
 		Assert.Equal("", r.m_Label_LevelHouse.text);
 		Assert.Equal(GM.m_CoinsCollected, Singleton<ProgressionManager>.Instance.Coins);

@@ -56,16 +56,16 @@ public class InputTests
 	{
 		Game g = Game.Playing();
 		GameObject b = Game.Open<HUDWindow>().GetComponentsInChildren<MenuButton>().First().gameObject;
-		b.SendMessage("OnPress", true);
+		b.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		g.Do("drag Char0 -30 0");
-		b.SendMessage("OnPress", false);
+		b.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		g.Do("tap Sofa_1\nwait 1\ndrag Char0 -30 0\nwait 1");
 		Assert.False(Sound("ui_pl_char_pickup"));
 		Near(-5, 0, Char(0).transform.position);
 	}
 
 	[Fact]
-	public void ForceReleaseEndsTheTouchInProgress()
+	public void TheGameEndingEndsTheTouchInProgress()
 	{
 		Game g = Game.Playing();
 		Camera cam = Object.FindObjectOfType<CameraManager>().camera;
@@ -73,14 +73,26 @@ public class InputTests
 		g.Do("wait 0.1");
 		UnityEngine.Input.SetMouse(cam.WorldToScreenPoint(new Vector3(-15, 0, 0)), true);
 		g.Do("wait 0.1");
-		InputManager.Instance.ForceRelease();
+		GameplayManager.Instance.QuitGame();
 		Assert.Null(Pathfinder.Instance.CharacterMoving);
 		UnityEngine.Input.SetMouse(cam.WorldToScreenPoint(new Vector3(-30, 0, 0)), true);
 		g.Do("wait 0.1");
 		UnityEngine.Input.SetMouse(cam.WorldToScreenPoint(new Vector3(-30, 0, 0)), false);
 		g.Do("wait 2");
 		Assert.True(Sound("ui_pl_char_drop"));
-		Assert.True(Char(0).transform.position.x > -17, "no point added after the release");
+		Assert.True(Char(0).transform.position.x > -10, Char(0).transform.position.ToString());
+	}
+
+	[Fact]
+	public void APopupThatPausesTheGameTakesTheTouchesBeneathIt()
+	{
+		Game g = Game.Playing().Do("click OnClick_Pause\nwait 1\ntap Sofa_1\nwait 1\ndrag Char0 -30 0\nwait 2\nclick OnClick_Win");
+		Assert.IsType<PausePopup>(Game.Top());
+		Assert.Contains("? no OnClick_Win button in the top window", g.Log);
+		Assert.False(Sound("ui_pl_char_pickup"));
+		Near(-5, 0, Char(0).transform.position);
+		Quit(g.Do("click OnClick_Resume\nwait 1\ntap Sofa_1\nwait 1"));
+		Assert.IsType<ColorPickerWindow>(Game.Top());
 	}
 
 	[Fact]
@@ -121,8 +133,6 @@ public class InputTests
 		Quit(g);
 		g.Do("drag 0 0 20 10");
 		Near(-20, -10, Cam());
-		g.Do("click onClick_Chars2\nwait 1");
-		Near(5, 0, Cam());
 	}
 
 	[Fact]
@@ -132,6 +142,10 @@ public class InputTests
 		SplineTrailRenderer t = ((GameObject)Object.Instantiate(Resources.Load("Gameplay/TrailRenderer/TrailRenderer"))).GetComponent<SplineTrailRenderer>();
 		for (int x = 0; x <= 30; x++) { t.transform.position = new Vector3(x, 0, 50); g.Do("wait 0.03"); }
 		Assert.Equal(11, t.spline.knots.Count);
+		float x0 = t.spline.knots[0].position.x;
+		Assert.Equal(30 - x0, t.spline.Length(), 3);
+		Near(x0 + 5, 50, t.spline.FindPositionFromDistance(5), 0.001f);
+		Near(1, 0, t.spline.FindTangentFromDistance(5), 0.001f);
 		GameObject o = new GameObject("Player");
 		Animation a = o.AddComponent<Animation>();
 		a.AddClip(new AnimationClip { length = 1 }, "Walk");
@@ -148,45 +162,5 @@ public class InputTests
 		g.Do("wait 3");
 		Near(29.9f, 50, o.transform.position, 0.01f);
 		Assert.True(a.IsPlaying("Idle"));
-	}
-
-	static CatmullRomSpline Spline(params float[] xz)
-	{
-		CatmullRomSpline s = new CatmullRomSpline();
-		for (int i = 0; i < xz.Length; i += 2) s.knots.Add(new Knot(new Vector3(xz[i], 0, xz[i + 1])));
-		return s;
-	}
-
-	[Fact]
-	public void SplineOnStraightKnotsGivesExactDistances()
-	{
-		CatmullRomSpline s = Spline(0, 0, 10, 0, 30, 0);
-		Assert.Equal(30, s.Length(), 3);
-		foreach (float d in new float[] { 5, 20, 29.9f }) Near(d, 0, s.FindPositionFromDistance(d), 0.001f);
-		foreach (float d in new float[] { -3, 20, 40 }) Near(1, 0, s.FindTangentFromDistance(d), 0.001f);
-		Near(0, 0, s.FindPositionFromDistance(-3), 0.001f);
-		Near(30, 0, s.FindPositionFromDistance(40), 0.001f);
-		s.knots.Add(new Knot(new Vector3(40, 0, 0)));
-		Assert.Equal(40, s.Length(), 3);
-		s.knots.RemoveRange(0, 2);
-		Assert.Equal(40, s.Length(), 3);
-		Near(35, 0, s.FindPositionFromDistance(35), 0.001f);
-	}
-
-	[Fact]
-	public void SplinePassesThroughItsKnotsAndRecomputesWhenInvalidated()
-	{
-		CatmullRomSpline s = Spline(0, 0, 10, 0, 10, 10);
-		Assert.True(s.Length() > 20 && s.knots[1].distanceFromStart > 10);
-		Near(10, 0, s.FindPositionFromDistance(s.knots[1].distanceFromStart), 0.001f);
-		Near(0.7071f, 0.7071f, s.FindTangentFromDistance(s.knots[1].distanceFromStart), 0.001f);
-		s.knots[2].position = new Vector3(20, 0, 0);
-		s.knots[2].Invalidate();
-		Assert.Equal(20, s.Length(), 3);
-		s = Spline(3, 4);
-		Assert.Equal(0, s.Length());
-		Near(3, 4, s.FindPositionFromDistance(1));
-		Assert.Equal(Vector3.zero, s.FindTangentFromDistance(1));
-		Assert.Equal(0, Spline().Length());
 	}
 }

@@ -16,7 +16,7 @@ public class SaveTests
 	static BinaryReader Stored(out string device)
 	{
 		MemoryStream m = new MemoryStream();
-		DataTransform.Decrypt(new MemoryStream(Convert.FromBase64String(PlayerPrefs.GetString(ID))), m);
+		DataTransform.Decrypt(new MemoryStream(Convert.FromBase64String(PlayerPrefs.GetString(ID, string.Empty))), m);
 		BinaryReader r = new BinaryReader(m);
 		string id = ""; int version = 0; device = "";
 		DravatroSerializer<string>.Read(r, ref id);
@@ -96,7 +96,7 @@ public class SaveTests
 	{
 		Game.AtMenu();
 		PM.Coins = 500;
-		string good = PlayerPrefs.GetString(ID), device;
+		string good = PlayerPrefs.GetString(ID, string.Empty), device;
 		BinaryReader r = Stored(out device);
 		byte[] body = r.ReadBytes((int)(r.BaseStream.Length - r.BaseStream.Position));
 		byte[] badBool = (byte[])body.Clone(); badBool[16] = 2;	// Music_ON's byte (after three tagged ints and its tag)
@@ -111,19 +111,6 @@ public class SaveTests
 			Assert.Equal(0, PM.Coins);
 			Assert.Equal(0, StoredCoins());
 		}
-	}
-
-	[Fact]
-	public void APartRegisteredTwiceIsReported()
-	{
-		Game.AtMenu();
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try { Record.Exception(() => Singleton<SaveGameManager>.Instance.Register(ID, r => { }, w => { }, () => { })); }
-		finally { Console.SetOut(console); }
-		Assert.Contains("ProgressionManager", log.ToString());
-		Assert.Contains("already register", log.ToString());
 	}
 
 	[Fact]

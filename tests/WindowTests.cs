@@ -101,7 +101,10 @@ public class WindowTests
 	[Fact]
 	public void PauseQuitAsksThenEndsTheDayBackToTheMenuKeepingTheCoins()
 	{
-		Game g = Game.Playing().Do("click OnClick_Pause\nwait 1\nclick OnClick_Quit\nwait 1");
+		Game g = Game.Playing().Do("drag Char0 3 0\nwait 1");
+		while (Game.Top() is TutorialPopup) g.Do("click Click_Quit\nwait 1");
+		Assert.Equal(1, PM.Coins);
+		g.Do("click OnClick_Pause\nwait 1\nclick OnClick_Quit\nwait 1");
 		TwoButtonPopup q = Assert.IsType<TwoButtonPopup>(Game.Top());
 		Assert.Equal("Do you want to end this day and go back to the menu?", q.m_Message.text);
 		g.Do("click OnClick_Button1\nwait 1");
@@ -115,6 +118,7 @@ public class WindowTests
 		Assert.Equal(new Window[] { m }, Host.Stack());
 		Assert.Equal(-1, TimeManager.Instance.CurrentPhase);
 		Assert.StartsWith("day: not started;", Day());
+		Assert.Equal(1, PM.Coins);
 	}
 
 	[Fact]

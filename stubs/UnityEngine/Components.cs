@@ -77,7 +77,6 @@ namespace UnityEngine
 		Dictionary<string, object> m_Params = new Dictionary<string, object>();
 
 		public void SetBool(string name, bool value) { m_Params[name] = value; }
-		public bool GetBool(string name) { object v; return m_Params.TryGetValue(name, out v) && v is bool b && b; }
 		public void SetFloat(string name, float value) { m_Params[name] = value; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(StringToHash(defaultState)); }
 

@@ -373,7 +373,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Unity's serialization: public or [SerializeField] fields, not [NonSerialized]; the stand-ins keep all their state
+		// Unity's serialization: public fields, not [NonSerialized]; the stand-ins keep all their state
 		static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
 		{
 			for (Type t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
@@ -381,7 +381,7 @@ namespace UnityEngine
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					bool stub = t.Assembly == typeof(Object).Assembly;
-					if (!stub && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+					if (!stub && !f.IsPublic) continue;
 					object v;
 					if (CopyValue(f.GetValue(src), map, depth, stub, out v)) f.SetValue(dst, v);
 				}

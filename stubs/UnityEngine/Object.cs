@@ -41,9 +41,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return m_GO.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return m_GO.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName, object value) { m_GO.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GO.SendMessage(methodName, options); }
-
 		// Unity 4 shortcut properties
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -77,7 +74,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 }

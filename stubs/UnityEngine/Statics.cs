@@ -131,7 +131,6 @@ namespace UnityEngine
 	{
 		public static string FilePath = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
 
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
 		{
 			string v;
