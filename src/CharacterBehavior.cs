@@ -1033,10 +1033,10 @@ public class CharacterBehavior : MonoBehaviour
 				mLookAt = oSnappedFurniture._transform.position;
 			else
 			{
+				mLookAt = mPromtTarget;
+				
 				if(_Anim != ANIMATION.GenericActing)
 				{
-					mLookAt = mPromtTarget;
-				
 					// In a prompt, character 0 tweens to 4 units from the target along the current
 					// line. The other character stays in place and gets a 1-coin effect.
 					if(mCharacterIndex == 0)

@@ -8,9 +8,12 @@ public class CoinsDisplay : MonoBehaviour
 	{
 		m_Label.text = Singleton<ProgressionManager>.Instance.Coins.ToString();
 		
-		// Subscribes without ever unsubscribing, so the callback keeps pointing at this component
-		// after it is destroyed.
 		Singleton<ProgressionManager>.Instance.m_CallbackCoinsChange += OnCoinsChange;
+	}
+	
+	void OnDestroy()
+	{
+		Singleton<ProgressionManager>.Instance.m_CallbackCoinsChange -= OnCoinsChange;
 	}
 	
 	public void OnCoinsChange()

@@ -53,8 +53,7 @@ public class FurnitureBehavior : BaseFurniture {
 	
 	public bool InUse{
 		get{return m_InUse;}
-		// The setter always stores false whatever value is given.
-		set{m_InUse = false;}
+		set{m_InUse = value;}
 	}
 	#endregion
 	

@@ -39,7 +39,7 @@ public class LoadingWindow : AnimWindow
 			{
 				m_Update = false;
 				
-				Application.LoadLevel("Gameplay");
+				Application.LoadLevel(m_NextScene);
 			}
 
 			if(m_Timer > m_DisplayTimeCinematic && m_UpdateCinematic)

@@ -121,7 +121,7 @@ public class MainMenuWindow : SpecialAnimWindow
 			OnFadeOutComplete();
 		}
 
-		if(!m_Animation.isPlaying)
+		else if(!m_Animation.isPlaying)
 		{
 			Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.HUDWindow, 0, null, "Windows", GetDisplayIndex());					
 

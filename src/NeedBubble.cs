@@ -40,6 +40,7 @@ public class NeedBubble : MonoBehaviour
 	public GameObject		m_IcoCoin;
 	
 	Animation 				m_Animation;
+	bool					m_Removed = false;
 	
 	CharacterBehavior 		m_Character;
 	ItemsManager.TYPE 		m_NeedType;
@@ -78,6 +79,7 @@ public class NeedBubble : MonoBehaviour
 	public void Remove()
 	{
 		m_Animation.Play("NeedBubbleOUT");
+		m_Removed = true;
 		// after 2sec destroy
 		Invoke("DestroyObject", 2f);
 	}
@@ -87,7 +89,7 @@ public class NeedBubble : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if(m_Animation.IsPlaying("NeedBubbleOUT"))
+		if(m_Removed)
 		{
 			if(!m_Animation.isPlaying)
 			{
@@ -148,6 +150,8 @@ public class NeedBubble : MonoBehaviour
 		m_Ico.SetActive(true);
 		
 		m_BgSprite.spriteName = "bubbleGreen";
+		m_BgSprite.alpha = 1;
+		_UIButton.enabled = true;
 		
 		_oTarget = _Target;
 		_oPrivateOffset = Vector3.zero;

@@ -17,7 +17,8 @@ public class TimeDisplay : MonoBehaviour
 
     void OnDestroy()
     {
-        TimeManager.Instance.m_CallbackPhaseChange -= OnPhaseChange;
+        if (TimeManager.Instance != null)
+            TimeManager.Instance.m_CallbackPhaseChange -= OnPhaseChange;
     }
 
 	void Update ()

@@ -62,6 +62,7 @@ public class SaveTests
 		Close(Close(g).Do("wait 21")).Do("drag Char1 Safe\nwait 5");
 		Assert.Equal(10, PM.Coins);
 		Assert.Equal("10", Game.Open<HUDWindow>().GetComponentsInChildren<CoinsDisplay>().Single().m_Label.text);
+		Assert.Single(PM.m_CallbackCoinsChange.GetInvocationList(), d => d.Target is CoinsDisplay);	// the menu's went with it
 		Assert.Equal(10, StoredCoins());
 		Close(g).Do("click OnClick_Pause\nwait 1\nclick Click_Sounds\nclick OnClick_Resume\nwait 1");
 		g.Host.End();
