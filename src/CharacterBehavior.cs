@@ -257,8 +257,6 @@ public class CharacterBehavior : MonoBehaviour
 		// create trail
 		oTrailRenderer	= (Instantiate(Resources.Load("Gameplay/TrailRenderer/TrailRenderer", typeof(GameObject))) as GameObject).GetComponent<SplineTrailRenderer>();
 		oTrailMesh = oTrailRenderer.gameObject.GetComponent<MeshRenderer>();
-		
-		Vector3	mPos = Vector3.zero;
 
 		m_PlayerAnimator.SetFloat("Speed", 0);
 		m_PlayerAnimator.SetFloat("Side", 0.5f);
@@ -959,8 +957,8 @@ public class CharacterBehavior : MonoBehaviour
 				{
 				case ActivityManager.ITEMS.Dumbell_Right:
 				case ActivityManager.ITEMS.Dumbell_Left:
-					// Dumbbells take the color of furniture save slot 13.
-					Color	mColor = Singleton<ProgressionManager>.Instance.SaveGameInfo.m_FurnitureInfo[13].m_Color;
+					// Dumbbells take the color of the weights' furniture save slot.
+					Color	mColor = Singleton<ProgressionManager>.Instance.SaveGameInfo.m_FurnitureInfo[(int)ItemsManager.TYPE.Weight].m_Color;
 					m_Item.m_Obj.renderer.material.SetColor("_MainColor", mColor);					
 					break;
 				}

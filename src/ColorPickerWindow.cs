@@ -69,7 +69,7 @@ public class ColorPickerWindow : AnimWindow
 
         // The same object is kept under both types: FurnitureBehavior members drive the picker
         // state, and BaseFurniture members hold the shop data, costs and equipped colour.
-        m_BaseFurniture = (BaseFurniture)oFurnitureCallback;
+        m_BaseFurniture = oFurnitureCallback;
     }
 
     public void Click_OK( )

@@ -67,7 +67,7 @@ public class NeedBubble : MonoBehaviour
 		_HudCam = Singleton<WindowsManager>.Instance.GetDisplayInfoByIndex(0, false).m_Camera;
 		_WorldCam = Singleton<GameplayManager>.Instance.m_GameplayCam.camera;
 		
-		m_UIPanel = (UIPanel)gameObject.GetComponent<UIPanel>();
+		m_UIPanel = gameObject.GetComponent<UIPanel>();
 		m_UIPanel.depth = -20;
 	}
 	

@@ -73,8 +73,8 @@ public class SpecialAnimWindow : AnimWindow
     public override void CloseWindow(bool _instant)
 	{
 		Singleton<FabricManager>.Instance.PlaySFX_2D(FabricManagerID.SoundEvent.ui_pl_poppup_out);
-        // State 3 is set before the outro starts so the outro update counts the fade-out time.
-        m_SM.SetState(3);
+        // The outro state is set before the outro starts so the outro update counts the fade-out time.
+        m_SM.SetState(SMAnimWindow.eStateAnimWindow.E_OUTRO);
 		if( _instant )
 		{
 			OnFadeOutComplete();

@@ -103,7 +103,7 @@ public class ActivityTests
 		Assert.True(Fabric.EventManager.Instance.IsEventActive("io_pl_tv", null));
 		GameObject d = C(1).m_AllItemInHand[0].m_Obj;
 		Assert.True(Wears(1, "F_Top_Training") && d.activeSelf);
-		Assert.Equal(PM.SaveGameInfo.m_FurnitureInfo[13].m_Color, d.renderer.material.GetColor("_MainColor"));
+		Assert.Equal(PM.SaveGameInfo.m_FurnitureInfo[(int)ItemsManager.TYPE.Weight].m_Color, d.renderer.material.GetColor("_MainColor"));
 		g.Do("wait 5");
 		Assert.Equal(A.Tap, Step(0));
 		Assert.Equal("icoTap", Bubble(0).m_IcoSprite.spriteName);
