@@ -87,18 +87,18 @@ public class BaseFurniture : MonoBehaviour
 	//unlock first color if none owned
 	public void CheckUnlockColor()
 	{
-		bool a_FirstCheck = false ;
+		bool a_AnyOwned = false ;
 		foreach(ShopData v_ShopData in m_ShopData)
 		{
 			if( v_ShopData.Owned )
 			{
-				a_FirstCheck = true ;
+				a_AnyOwned = true ;
 			}
 		}
 		
 		// With nothing owned, the first listed colour is granted only when the furniture is
 		// unlocked, yet the save's colour is set to it either way; m_ShopData must not be empty.
-		if( !a_FirstCheck )
+		if( !a_AnyOwned )
 		{
 			if( Singleton<ProgressionManager>.Instance.SaveGameInfo.m_FurnitureInfo[(int)m_TypeItem].m_Unlock )
 			{

@@ -131,7 +131,7 @@ public class InputManager : Singleton<InputManager>
 		else if(mFurniture != null && mFurniture.IsInBox == false)
 			(Open(WindowID.ID.ColorPickerWindow, mFurniture._transform) as ColorPickerWindow).SetColorPicker(mFurniture);
 		else if(mSafe != null)
-			(Open(WindowID.ID.SafeUpgradePopup, mSafe._transform) as SafeUpgradePopup).SetColorPicker(mSafe);
+			(Open(WindowID.ID.SafeUpgradePopup, mSafe._transform) as SafeUpgradePopup).SetSafe(mSafe);
 	}
 
 	// the popups turn detection and camera following back on when they close

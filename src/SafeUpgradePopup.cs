@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Upgrade popup for one safe; the safe must be set through SetColorPicker before Start runs.
+/// Upgrade popup for one safe; the safe must be set through SetSafe before Start runs.
 /// </summary>
 public class SafeUpgradePopup : AnimWindow 
 {
@@ -21,7 +21,7 @@ public class SafeUpgradePopup : AnimWindow
 	public UILabel[]		m_UpgradeLabel;
 	public UILabel			m_MaxLabel;
 	
-	public void SetColorPicker(SafeBehavior _safe)
+	public void SetSafe(SafeBehavior _safe)
 	{
 		m_SafeBeavior = _safe;
 	}
